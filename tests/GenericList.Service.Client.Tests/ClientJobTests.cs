@@ -85,6 +85,10 @@ namespace GenericList.Service.Client.Tests
             {
                 Assert.Contains("1,apple\n2,banana\n", File.ReadAllText(Path.Combine(outDir, outputData.ReportFile)));
             }
+
+            // saved under the caller's file name with the report's extension
+            client.DownloadReports(requestId, outDir, "renamed", result.OutputDataList.Take(1).ToList());
+            Assert.Contains("1,apple\n2,banana\n", File.ReadAllText(Path.Combine(outDir, "renamed.txt")));
         }
 
         [Fact]

@@ -764,7 +764,7 @@ namespace GenericList.Service.Client
                         convertedFileName = outData.ReportFile;
                     }
 
-                    DownloadReport(requestId, outputPath, convertedFileName);
+                    DownloadReport(requestId, outputPath, outData.ReportFile, convertedFileName);
                 }
             }
         }
@@ -777,6 +777,19 @@ namespace GenericList.Service.Client
         /// <param name="fileName">file name</param>
         /// <returns>downloaded file path</returns>
         public string DownloadReport(string requestId, string outputPath, string fileName)
+        {
+            return DownloadReport(requestId, outputPath, fileName, fileName);
+        }
+
+        /// <summary>
+        ///  Downloads one report file from Web Server and saves it under the given name.
+        /// </summary>
+        /// <param name="requestId">Request Id</param>
+        /// <param name="outputPath">Output directory</param>
+        /// <param name="fileName">file name</param>
+        /// <param name="saveFileName">file name to save as</param>
+        /// <returns>downloaded file path</returns>
+        private string DownloadReport(string requestId, string outputPath, string fileName, string saveFileName)
         {
             if (string.IsNullOrEmpty(requestId))
             {
@@ -800,11 +813,11 @@ namespace GenericList.Service.Client
             {
                 if (string.IsNullOrEmpty(outputPath))
                 {
-                    downloadFileName = fileName;
+                    downloadFileName = saveFileName;
                 }
                 else
                 {
-                    downloadFileName = Path.Combine(outputPath, fileName);
+                    downloadFileName = Path.Combine(outputPath, saveFileName);
                 }
 
                 EnsureWithinDirectory(outputPath, downloadFileName);
