@@ -212,26 +212,27 @@ namespace GenericListServer
         /// </summary>
         private WebResultData Generate(string requestId, WebInputData inputData)
         {
+            StringBuilder csvData = new StringBuilder();
+            foreach (string csvPath in inputData.InputCsvFilePathDic.Values)
+            {
+                string uploaded = Path.Combine(Folder(requestId), Path.GetFileName(csvPath));
+                if (!File.Exists(uploaded))
+                {
+                    return new WebResultData()
+                    {
+                        ExceptionTypeName = "GenericList.Runtime.Listrante.Exceptions.DataNotFoundException",
+                        ExceptionMessage = "Input data not found: " + Path.GetFileName(csvPath),
+                        ExceptionStackTrace = Environment.StackTrace
+                    };
+                }
+                csvData.Append(File.ReadAllText(uploaded));
+            }
+
             WebResultData resultData = new WebResultData();
             foreach (WebPrintInfo printInfo in inputData.PrintInfoList)
             {
-                StringBuilder report = new StringBuilder().AppendLine(string.Format("{0} No.{1}", printInfo.PrintType, printInfo.No));
-                foreach (string csvPath in inputData.InputCsvFilePathDic.Values)
-                {
-                    string uploaded = Path.Combine(Folder(requestId), Path.GetFileName(csvPath));
-                    if (!File.Exists(uploaded))
-                    {
-                        return new WebResultData()
-                        {
-                            ExceptionTypeName = "GenericList.Runtime.Listrante.Exceptions.DataNotFoundException",
-                            ExceptionMessage = "Input data not found: " + Path.GetFileName(csvPath),
-                            ExceptionStackTrace = Environment.StackTrace
-                        };
-                    }
-                    report.Append(File.ReadAllText(uploaded));
-                }
                 string reportFile = string.Format("report_{0}_{1}.txt", printInfo.No, printInfo.PrintType);
-                File.WriteAllText(Path.Combine(Folder(requestId), reportFile), report.ToString());
+                File.WriteAllText(Path.Combine(Folder(requestId), reportFile), string.Format("{0} No.{1}\n{2}", printInfo.PrintType, printInfo.No, csvData));
                 resultData.OutputDataList.Add(new WebOutputData() { ReportFile = reportFile });
                 if (printInfo.PrintType.HasValue)
                 {

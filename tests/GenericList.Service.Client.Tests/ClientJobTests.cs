@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -30,9 +29,9 @@ namespace GenericList.Service.Client.Tests
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            server = new StandInServer("http://127.0.0.1:" + port + "/genericlist/");
-            server.Start();
             client.ServiceUrl = "http://127.0.0.1:" + port + "/genericlist/";
+            server = new StandInServer(client.ServiceUrl);
+            server.Start();
             client.ConfigPath = Path.Combine(AppContext.BaseDirectory, "conf");
         }
 
