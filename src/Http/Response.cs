@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -6,7 +7,7 @@ using GenericList.Service.Common.Util;
 
 namespace GenericList.Service.Client.Http
 {
-    public class Response
+    public class Response : IDisposable
     {
         public static readonly int STATUS_OK = 200;
         public static readonly int STATUS_BAD_REQUEST = 400;
@@ -54,6 +55,11 @@ namespace GenericList.Service.Client.Http
                     }
                 }
             }
+        }
+
+        public void Dispose()
+        {
+            webResponse.Close();
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using GenericList.Service.Client;
 using GenericList.Service.Client.Exceptions;
@@ -154,6 +155,10 @@ namespace GenericList.Service.Client.Tests
             WebResultData result = UploadAndGenerate(requestId);
 
             client.CleanUp(requestId);
+
+            // the uploads and the clean-up were only checked for their status, and hold no connection
+            int port = new Uri(client.ServiceUrl).Port;
+            Assert.InRange(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established), 0, 1);
 
             var ex = Assert.Throws<WebServerException>(() => client.DownloadReport(requestId, dir, result.OutputDataList[0].ReportFile));
             Assert.Equal(404, ex.StatusCode);

@@ -373,7 +373,7 @@ namespace GenericList.Service.Client
 
             atts.Add(new Attachment(ListBatchWebConsts.ATTACHMENT_ID_FILE_INFO, WebClient.CONTENT_TYPE_APPLICATION_JSON, fileInfo));
             atts.Add(new Attachment(ListBatchWebConsts.ATTACHMENT_ID_FILE, WebClient.CONTENT_TYPE_APPLICATION_OCTET_STREAM, File.Open(filePath, FileMode.Open, FileAccess.Read, FileShare.Read)));
-            Response response = webClient.Post(atts);
+            using Response response = webClient.Post(atts);
 
             if (response.Status != Response.STATUS_OK)
             {
@@ -988,7 +988,7 @@ namespace GenericList.Service.Client
             webClient.Path("deleteCustomizedReport").Path(requestId);
             webClient.ContentType = WebClient.CONTENT_TYPE_APPLICATION_JSON;
 
-            Response response = webClient.Post(reportInfoCondition);
+            using Response response = webClient.Post(reportInfoCondition);
 
             if (response.Status != Response.STATUS_OK)
             {
@@ -1349,7 +1349,7 @@ namespace GenericList.Service.Client
             webClient.Path("deleteUserReport").Path(requestId);
             webClient.ContentType = WebClient.CONTENT_TYPE_APPLICATION_JSON;
 
-            Response response = webClient.Post(reportInfoCondition);
+            using Response response = webClient.Post(reportInfoCondition);
 
             if (response.Status != Response.STATUS_OK)
             {
@@ -1373,7 +1373,7 @@ namespace GenericList.Service.Client
             webClient.Path("cleanUp");
             webClient.Path(requestId);
 
-            Response response = webClient.Get();
+            using Response response = webClient.Get();
 
             if (response.Status != Response.STATUS_OK)
             {
