@@ -156,7 +156,7 @@ namespace GenericList.Service.Client.Tests
 
             client.CleanUp(requestId);
 
-            // the uploads and the clean-up were only checked for their status, and hold no connection
+            // the uploads and the clean-up were only checked for their status, and keep no connection open beyond the pooled one
             int port = new Uri(client.ServiceUrl).Port;
             Assert.InRange(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().Count(c => c.RemoteEndPoint.Port == port && c.State == TcpState.Established), 0, 1);
 
