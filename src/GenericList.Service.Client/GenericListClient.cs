@@ -182,9 +182,7 @@ namespace GenericList.Service.Client
 
             UploadWebUserReportInfoFiles(requestId, userReportInfo);
 
-            WebUserReportResult webUserReportResult = RegisterCustomFiles(requestId, userReportInfo);
-
-            return webUserReportResult;
+            return RegisterCustomFiles(requestId, userReportInfo);
         }
 
         /// <summary>
@@ -558,8 +556,7 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                WebUserReportResult webUserReportResult = response.GetEntityAsJsonObject<WebUserReportResult>();
-                return webUserReportResult;
+                return response.GetEntityAsJsonObject<WebUserReportResult>();
             }
             else
             {
@@ -648,8 +645,7 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                WebUserReportResult webUserReportResult = response.GetEntityAsJsonObject<WebUserReportResult>();
-                return webUserReportResult;
+                return response.GetEntityAsJsonObject<WebUserReportResult>();
             }
             else
             {
@@ -668,9 +664,9 @@ namespace GenericList.Service.Client
             var dicGroup = new Dictionary<string, WebInputData>();
             var lstPrintInfo = inputData.PrintInfoList;
 
-            var lstLCPrintInfo = lstPrintInfo.Where<WebPrintInfo>(listPrintTypes).OrderBy<WebPrintInfo, int>(listSort).ToList<WebPrintInfo>();
-            var lstReportPrintInfo = lstPrintInfo.Where<WebPrintInfo>(reportPrintTypes).OrderBy<WebPrintInfo, int>(reportSort).ToList<WebPrintInfo>();
-            var lstReportSvfUcxPrintInfo = lstPrintInfo.Where<WebPrintInfo>(reportSvfUcxPrintTypes).OrderBy<WebPrintInfo, int>(reportSvfUcxSort).ToList<WebPrintInfo>();
+            var lstLCPrintInfo = lstPrintInfo.Where(listPrintTypes).OrderBy(listSort).ToList();
+            var lstReportPrintInfo = lstPrintInfo.Where(reportPrintTypes).OrderBy(reportSort).ToList();
+            var lstReportSvfUcxPrintInfo = lstPrintInfo.Where(reportSvfUcxPrintTypes).OrderBy(reportSvfUcxSort).ToList();
 
             int lstIndex = 0;
             if (lstLCPrintInfo != null && lstLCPrintInfo.Count > 0)
@@ -937,8 +933,7 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                List<string> customizedReportKeyList = response.GetEntityAsJsonObject<List<string>>();
-                return customizedReportKeyList;
+                return response.GetEntityAsJsonObject<List<string>>();
             }
             else
             {
@@ -1063,8 +1058,7 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                WebUserReportResult webUserReportResult = response.GetEntityAsJsonObject<WebUserReportResult>();
-                return webUserReportResult;
+                return response.GetEntityAsJsonObject<WebUserReportResult>();
             }
             else
             {
@@ -1304,8 +1298,7 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                List<WebReportInfo> reportInfoDic = response.GetEntityAsJsonObject<List<WebReportInfo>>();
-                return reportInfoDic;
+                return response.GetEntityAsJsonObject<List<WebReportInfo>>();
             }
             else
             {

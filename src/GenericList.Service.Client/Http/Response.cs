@@ -37,8 +37,7 @@ namespace GenericList.Service.Client.Http
 
         public T GetEntityAsJsonObject<T>()
         {
-            string str = GetEntityAsString();
-            return JsonConverter.Deserialize<T>(str);
+            return JsonConverter.Deserialize<T>(GetEntityAsString());
         }
 
         public void SaveEntityAsFile(string path)

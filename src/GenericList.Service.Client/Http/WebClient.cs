@@ -130,9 +130,8 @@ namespace GenericList.Service.Client.Http
 
         private void SetObjectAsBody(HttpWebRequest request, object obj)
         {
-            if (obj is List<Attachment>)
+            if (obj is List<Attachment> attachments)
             {
-                List<Attachment> attachments = (List<Attachment>) obj;
                 string boundary = "---------------------------" + DateTime.Now.Ticks.ToString("x", System.Globalization.NumberFormatInfo.InvariantInfo);
                 request.ContentType = String.Format("{0}; boundary={1}", CONTENT_TYPE_MULTIPART_FORM_DATA, boundary);
                 boundary = "--" + boundary;
