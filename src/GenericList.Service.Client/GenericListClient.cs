@@ -231,11 +231,11 @@ namespace GenericList.Service.Client
                 throw new WebClientException("UploadTemplatePath does not contain layout file for uploading.");
             }
 
-            foreach (var key in userReportInfo.UploadTemplatePath)
+            foreach (var entry in userReportInfo.UploadTemplatePath)
             {
-                if (!File.Exists(userReportInfo.UploadTemplatePath[key.Key]))
+                if (!File.Exists(entry.Value))
                 {
-                    throw new WebClientException(String.Format("The file for upload does not exists.[Key:{0}]", key.Key));
+                    throw new WebClientException(String.Format("The file for upload does not exists.[Key:{0}]", entry.Key));
                 }
             }
         }
@@ -883,11 +883,11 @@ namespace GenericList.Service.Client
 
             if (response.Status == Response.STATUS_OK)
             {
-                var entityAsJsonObject = response.GetEntityAsJsonObject<List<WebListOutputData>>();
+                var outputDataList = response.GetEntityAsJsonObject<List<WebListOutputData>>();
 
-                if (entityAsJsonObject.Count > 0)
+                if (outputDataList.Count > 0)
                 {
-                    return entityAsJsonObject[0];
+                    return outputDataList[0];
                 }
 
                 return null;
@@ -1107,11 +1107,11 @@ namespace GenericList.Service.Client
                 throw new WebClientException("UploadTemplatePath does not contain configuration file for uploading.");
             }
 
-            foreach (var key in userReportInfo.UploadTemplatePath)
+            foreach (var entry in userReportInfo.UploadTemplatePath)
             {
-                if (!File.Exists(userReportInfo.UploadTemplatePath[key.Key]))
+                if (!File.Exists(entry.Value))
                 {
-                    throw new WebClientException(String.Format("The file for upload does not exists.[Key:{0}]", key.Key));
+                    throw new WebClientException(String.Format("The file for upload does not exists.[Key:{0}]", entry.Key));
                 }
             }
         }
