@@ -1,4 +1,5 @@
 using System;
+using GenericList.Service.Client.Http;
 
 namespace GenericList.Service.Client.Exceptions
 {
@@ -6,7 +7,7 @@ namespace GenericList.Service.Client.Exceptions
 	{
 		public int StatusCode { get; set; }
 		public WebServerException()
-            : this(500)
+            : this(Response.STATUS_INTERNAL_SERVER_ERROR)
         {
 		}
 
@@ -16,7 +17,7 @@ namespace GenericList.Service.Client.Exceptions
 		}
 
 		public WebServerException(string message)
-            : this(500, message)
+            : this(Response.STATUS_INTERNAL_SERVER_ERROR, message)
         {
 		}
 
@@ -27,7 +28,7 @@ namespace GenericList.Service.Client.Exceptions
 		}
 
 		public WebServerException(string message, Exception innerException)
-            : this(500, message, innerException)
+            : this(Response.STATUS_INTERNAL_SERVER_ERROR, message, innerException)
 		{
 		}
 
